@@ -95,11 +95,11 @@ internal class SoftPath
 	{
 		float position;
 		int segment=getNumSegmentPath(dist,&position);
-		PointF _pt0=m_ControlPoints[segment];
-		PointF _pt1=m_ControlPoints[segment+1];
-		PointF _pt2=m_ControlPoints[segment+2];
-		// Reads up to segment+3, so points must exist past the segment being walked.
-		PointF _pt3=m_ControlPoints[segment+3];
+		// The segment runs from point segment to point segment+1; the end points stand in for their missing neighbours.
+		PointF _pt0=m_ControlPoints[Math.Max(segment-1,0)];
+		PointF _pt1=m_ControlPoints[segment];
+		PointF _pt2=m_ControlPoints[segment+1];
+		PointF _pt3=m_ControlPoints[Math.Min(segment+2,m_count-1)];
 		PointF _result=	interpolateCatmull_Rom(_pt0,_pt1,_pt2,_pt3,position);
 		return _result;
 	}

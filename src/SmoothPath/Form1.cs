@@ -35,6 +35,16 @@ namespace SmoothPath
 
 		private List<PointF> m_pointsPath;
 
+		public Form1()
+		{
+			this.InitializeComponent();
+			this.m_path = new SoftPath();
+			this.m_pointsPath = new List<PointF>();
+			// frog.png is a plain placeholder for the frog's art.
+			this.m_imageCrazyFrog = new Bitmap(typeof(Form1), "frog.png");
+			this.m_fVelocity = 4f;
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && this.components != null)
@@ -156,6 +166,35 @@ namespace SmoothPath
 			this.moveFrame();
 		}
 
+		private void inicioToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			// Lenght needs at least two control points, so with fewer there is no walk.
+			if (this.m_path.CountPoints < 2)
+			{
+				return;
+			}
+			this.m_dist = 0f;
+			this.timer1.Enabled = true;
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			Graphics g = e.Graphics;
+			for (int i = 0; i < this.m_path.CountPoints; i++)
+			{
+				PointF pt = this.m_path[i];
+				g.FillEllipse(Brushes.Red, pt.X - 3f, pt.Y - 3f, 6f, 6f);
+			}
+			if (this.m_pointsPath.Count > 1)
+			{
+				g.DrawLines(Pens.Blue, this.m_pointsPath.ToArray());
+			}
+			float width = (float)this.m_imageCrazyFrog.Width;
+			float height = (float)this.m_imageCrazyFrog.Height;
+			g.DrawImage(this.m_imageCrazyFrog, this.m_frogPosition.X - width / 2f, this.m_frogPosition.Y - height / 2f, width, height);
+		}
+
 		private void pararToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			this.timer1.Enabled = false;
@@ -163,6 +202,8 @@ namespace SmoothPath
 
 		private void borrarTodoToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			// With no points left, a running walk would throw on every tick.
+			this.timer1.Enabled = false;
 			this.removeAll();
 			base.Invalidate();
 		}

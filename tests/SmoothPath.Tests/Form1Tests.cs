@@ -25,9 +25,9 @@ public class Form1Tests
 			this.OnKeyDown(new KeyEventArgs(key));
 		}
 
-		public void ClickMenu(string text)
+		public void ClickMenu(string name)
 		{
-			((ToolStripMenuItem)this.MainMenuStrip.Items[0]).DropDownItems[text].PerformClick();
+			((ToolStripMenuItem)this.MainMenuStrip.Items[0]).DropDownItems[name].PerformClick();
 		}
 
 		public T Field<T>(string name)

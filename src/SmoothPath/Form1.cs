@@ -111,12 +111,10 @@ namespace SmoothPath
 		{
 			// Half the velocity per tick: a velocity of 4 advances 2 units along the path.
 			this.m_dist += this.m_fVelocity * 0.5f;
-			SoftPath path = this.m_path;
 			// Lenght needs at least two control points. Reaching the end stops the timer.
-			if (this.m_dist < path.Lenght)
+			if (this.m_dist < this.m_path.Lenght)
 			{
-				PointF positionFrog = path.getLocationInPath(this.m_dist);
-				this.m_frogPosition = positionFrog;
+				this.m_frogPosition = this.m_path.getLocationInPath(this.m_dist);
 				// Each visited position is kept as the trail; only removeAll clears it.
 				this.m_pointsPath.Add(this.m_frogPosition);
 			}
@@ -129,8 +127,7 @@ namespace SmoothPath
 
 		private void addPointControl(Point pt)
 		{
-			PointF pt2 = new PointF((float)pt.X, (float)pt.Y);
-			this.m_path.addControlPoints(pt2);
+			this.m_path.addControlPoints(new PointF(pt.X, pt.Y));
 			base.Invalidate();
 		}
 
@@ -139,12 +136,12 @@ namespace SmoothPath
 			PointF pos = default(PointF);
 			float u3 = u * u * u;
 			float u4 = u * u;
-			double f = -0.5 * (double)u3 + (double)u4 - 0.5 * (double)u;
-			double f2 = 1.5 * (double)u3 - 2.5 * (double)u4 + 1.0;
-			double f3 = -1.5 * (double)u3 + 2.0 * (double)u4 + 0.5 * (double)u;
-			double f4 = 0.5 * (double)u3 - 0.5 * (double)u4;
-			pos.X = (float)((float)pt0.X * f + (float)pt1.X * f2 + (float)pt2.X * f3 + (float)pt3.X * f4);
-			pos.Y = (float)((float)pt0.Y * f + (float)pt1.Y * f2 + (float)pt2.Y * f3 + (float)pt3.Y * f4);
+			double f = -0.5 * u3 + u4 - 0.5 * u;
+			double f2 = 1.5 * u3 - 2.5 * u4 + 1.0;
+			double f3 = -1.5 * u3 + 2.0 * u4 + 0.5 * u;
+			double f4 = 0.5 * u3 - 0.5 * u4;
+			pos.X = (float)(pt0.X * f + pt1.X * f2 + pt2.X * f3 + pt3.X * f4);
+			pos.Y = (float)(pt0.Y * f + pt1.Y * f2 + pt2.Y * f3 + pt3.Y * f4);
 			return pos;
 		}
 
@@ -157,8 +154,7 @@ namespace SmoothPath
 
 		private void Form1_MouseClick(object sender, MouseEventArgs e)
 		{
-			Point pt = e.Location;
-			this.addPointControl(pt);
+			this.addPointControl(e.Location);
 		}
 
 		private void timer1_Tick(object sender, EventArgs e)
@@ -190,8 +186,8 @@ namespace SmoothPath
 			{
 				g.DrawLines(Pens.Blue, this.m_pointsPath.ToArray());
 			}
-			float width = (float)this.m_imageCrazyFrog.Width;
-			float height = (float)this.m_imageCrazyFrog.Height;
+			float width = this.m_imageCrazyFrog.Width;
+			float height = this.m_imageCrazyFrog.Height;
 			g.DrawImage(this.m_imageCrazyFrog, this.m_frogPosition.X - width / 2f, this.m_frogPosition.Y - height / 2f, width, height);
 		}
 

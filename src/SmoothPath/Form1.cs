@@ -135,13 +135,13 @@ namespace SmoothPath
 		{
 			PointF pos = default(PointF);
 			float u3 = u * u * u;
-			float u4 = u * u;
-			double f = -0.5 * u3 + u4 - 0.5 * u;
-			double f2 = 1.5 * u3 - 2.5 * u4 + 1.0;
-			double f3 = -1.5 * u3 + 2.0 * u4 + 0.5 * u;
-			double f4 = 0.5 * u3 - 0.5 * u4;
-			pos.X = (float)(pt0.X * f + pt1.X * f2 + pt2.X * f3 + pt3.X * f4);
-			pos.Y = (float)(pt0.Y * f + pt1.Y * f2 + pt2.Y * f3 + pt3.Y * f4);
+			float u2 = u * u;
+			double f1 = -0.5 * u3 + u2 - 0.5 * u;
+			double f2 = 1.5 * u3 - 2.5 * u2 + 1.0;
+			double f3 = -1.5 * u3 + 2.0 * u2 + 0.5 * u;
+			double f4 = 0.5 * u3 - 0.5 * u2;
+			pos.X = (float)(pt0.X * f1 + pt1.X * f2 + pt2.X * f3 + pt3.X * f4);
+			pos.Y = (float)(pt0.Y * f1 + pt1.Y * f2 + pt2.Y * f3 + pt3.Y * f4);
 			return pos;
 		}
 

@@ -51,8 +51,8 @@ internal class SoftPath
 	{
 		int i=0;
 		while(i<m_count&&dist>m_distPoints[i])i++;
-		float distt=distancePoints(m_ControlPoints[i+1],m_ControlPoints[i]);
-		*pPosition=	(distt-(m_distPoints[i]-dist))/distt;
+		float distSegment=distancePoints(m_ControlPoints[i+1],m_ControlPoints[i]);
+		*pPosition=	(distSegment-(m_distPoints[i]-dist))/distSegment;
 		return i;
 	}
 

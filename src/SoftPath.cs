@@ -100,8 +100,7 @@ internal class SoftPath
 		PointF _pt1=m_ControlPoints[segment];
 		PointF _pt2=m_ControlPoints[segment+1];
 		PointF _pt3=m_ControlPoints[Math.Min(segment+2,m_count-1)];
-		PointF _result=	interpolateCatmull_Rom(_pt0,_pt1,_pt2,_pt3,position);
-		return _result;
+		return interpolateCatmull_Rom(_pt0,_pt1,_pt2,_pt3,position);
 	}
 
 	[IndexerName("ControlPoints")]
